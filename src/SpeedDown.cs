@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+using UnityEngine;
+using DG.Tweening;
+
+public class SpeedDown : WeaponCloud
+{
+	protected override void OnTriggerStay2D(Collider2D collision)
+	{
+		List<Vector2> bombPos;
+		bool isRipe = false;
+		CheckBombCenter(out bombPos, collision.gameObject, 3);
+		foreach (var pos in bombPos)
+        {
+			isRipe = HideCirclePx(texture, pos, 15, true);
+		}
+        if (isRipe)
+        {
+			collision.gameObject.GetComponent<AirCraft>().SpeedDown();
+		}
+	}
+
+    protected override void DrawCenter()
+    { 
+    }
+}

@@ -1,0 +1,78 @@
+/*
+ * Turns a transform about z so its local +x axis points at a target's x and y, ignoring z.
+ * LookAt2D applies the angle, GetLookAt2D computes the same rotation and returns it, and the
+ * Transform overloads pass aim.position.
+ */
+using UnityEngine;
+/// <summary>
+/// 物体朝向方向 2D
+/// </summary>
+public static class TransformExtend {
+    
+	public static void LookAt2D(this Transform tr,Vector2 forward) {
+
+        // The tiny addend avoids dividing by zero when both points coincide, which yields 270
+        // degrees.
+        float l = Vector2.Distance(tr.position, forward) + 0.000001f;
+
+        float x = tr.position.x - forward.x;
+        float y = tr.position.y - forward.y;
+        float meth = x / l;
+        
+        float jiao = Mathf.Acos(meth);
+       
+        // Acos spans only 0 to π, so the sign of y picks the half turn: a target at (1,0) from the
+        // origin gives π+π, which is 0 degrees, and one at (0,1) gives π-π/2, which is 90 degrees.
+        if(y >= 0) {
+            jiao += Mathf.PI;
+        } else {
+            jiao = Mathf.PI - jiao;
+        }
+
+        float jiaozhi = (jiao / Mathf.PI) * 180;
+
+        tr.rotation = Quaternion.Euler(0, 0, jiaozhi);
+    }
+    /// <summary>
+    /// 物体朝向方向 2D
+    /// </summary>
+    /// <param name="tr"></param>
+    /// <param name="aim"></param>
+    public static void LookAt2D(this Transform tr,Transform aim) {
+        LookAt2D(tr, aim.position);
+    }
+
+
+    /// <summary>
+    /// 获取朝向四元数 2D
+    /// </summary>
+    /// <param name="tr"></param>
+    /// <param name="forward"></param>
+    public static Quaternion GetLookAt2D(this Transform tr, Vector2 forward) {
+
+        float q = Vector2.Distance(tr.position, forward) + 0.000001f;
+
+        float x = tr.position.x - forward.x;
+        float y = tr.position.y - forward.y;
+        float meth = x / q;
+
+        float jiao = Mathf.Acos(meth);
+
+        if (y >= 0) {
+            jiao += Mathf.PI;
+        } else {
+            jiao = Mathf.PI - jiao;
+        }
+
+        float jiaozhi = (jiao / Mathf.PI) * 180;
+        var s = Quaternion.Euler(0, 0, jiaozhi);
+        return s;
+    }
+    /// <summary>
+    /// 朝向transform 2D
+    /// </summary>
+    /// <param name="aim"></param>
+    public static Quaternion GetLookAt2D(this Transform tr, Transform aim) {
+        return GetLookAt2D(tr, aim.position);
+    }
+}
