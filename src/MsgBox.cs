@@ -1,6 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 
+public delegate void callback();
+
 public static class MsgBox {
 
     const string path = "prefab/UI/msgBox";

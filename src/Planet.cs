@@ -83,6 +83,7 @@ public class Planet : MonoBehaviour
 
         mat.SetTexture("_Mask", texture);
         StartCoroutine(CheckFinish());
+        CreatStandardPoint();
         #endregion
     }
 

@@ -91,8 +91,8 @@ public class WeaponCloud : MonoBehaviour
     /// </summary>
     private void Settexture()
     {
-        int x = 0;
-        int y = 0;
+        int x = spr.texture.width;
+        int y = spr.texture.height;
 
         texture = new Texture2D(spr.texture.width, spr.texture.height, TextureFormat.ARGB32, true);
         Color[] color = spr.texture.GetPixels();

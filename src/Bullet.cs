@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class Bullet : MonoBehaviour
+{
+    public GameObject Aim;
+    const float speed = 4;
+
+    void Update()
+    {
+        if (Aim == null)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        transform.LookAt2D(Aim.transform);
+        transform.position += (Aim.transform.position - transform.position).normalized * Mathf.Min(speed * Time.deltaTime, Vector2.Distance(Aim.transform.position, transform.position));
+    }
+
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        if (collision.GetComponent<AirCraft>() != null)
+        {
+            collision.SendMessage("BeDestroy", SendMessageOptions.DontRequireReceiver);
+            Destroy(gameObject);
+        }
+    }
+}
