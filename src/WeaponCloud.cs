@@ -280,9 +280,9 @@ public class WeaponCloud : MonoBehaviour
             {
                 continue;
             }
-            if (xx > textureWidth)
+            if (xx >= textureWidth)
             {
-                break;
+                continue;
             }
             // Gives the column's top. Example: Rx 20 at x = 10 gives acos(0) = π/2, so yy = cy +
             // 10; at x = 0 it gives acos(-1) = π, so yy = cy.

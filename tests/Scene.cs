@@ -23,7 +23,7 @@ static class Scene
     }
 
     public static Planet Planet => PlanetManager.buildingScr;
-    public static Transform Vessel => Planet.transform.Find("craftVessel");
+    public static Transform Vessel => Enumerable.Range(0, Planet.transform.childCount).Select(Planet.transform.GetChild).Last(t => t.name == "craftVessel");
     public static Transform[] Crafts => Enumerable.Range(0, Vessel.childCount).Select(Vessel.GetChild).ToArray();
     public static int Built => Planet.GetTexture().GetPixels().Count(c => c.a > 0);
     public static Vector2 At(float x, float y) => (Vector2)Planet.transform.position + new Vector2(x, y);
@@ -64,7 +64,7 @@ static class Scene
 
     public static void FinishPlanet()
     {
-        Planet.FillCircle(400, Planet.transform.position);
+        Planet.FillCircle(220, Planet.transform.position);
         Player.Run(12);
     }
 }

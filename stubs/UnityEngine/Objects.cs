@@ -41,7 +41,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0)
         {
-            if (obj != null) Player.destroyQueue.Add((obj, Time.time + t));
+            if (obj != null) Player.destroyQueue.Add((obj, Time.now + t));
         }
         public static void DontDestroyOnLoad(Object target) { }
     }
