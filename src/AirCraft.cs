@@ -35,8 +35,8 @@ public class AirCraft : MonoBehaviour
     {
         Vector2 aim = GetAim();
         transform.LookAt2D(aim);
-        Vector2 pos = transform.position;
-        transform.position = (Vector3)(pos + (aim - pos).normalized * Mathf.Min(speed * Time.deltaTime, Vector2.Distance(aim, pos))) + Vector3.forward * transform.position.z;
+        Vector3 way = aim - (Vector2)transform.position;
+        transform.position += way.normalized * Mathf.Min(speed * Time.deltaTime, way.magnitude);
     }
 
     void BuildPlanet()

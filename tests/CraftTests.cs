@@ -65,7 +65,7 @@ public class CraftTests
         Player.Run(0.6f);
         Assert.Equal(0, aim.color.a);
         Assert.Equal(1, aim.transform.localScale.x);
-        Assert.Equal(0, aim.transform.eulerAngles.z, 2);
+        Assert.Equal(0, aim.transform.rotation.eulerAngles.z, 2);
     }
 
     [Fact]

@@ -156,7 +156,7 @@ public class GameTests
         Transform t = new GameObject("t").transform;
         t.position = new Vector3(1, 1, 0);
         t.LookAt2D(new Vector2(1, 3));
-        Assert.Equal(90, t.eulerAngles.z, 3);
+        Assert.Equal(90, t.rotation.eulerAngles.z, 3);
         Assert.Equal(180, t.GetLookAt2D(new Vector2(-2, 1)).eulerAngles.z, 1);
 
         Scene.Quiet();

@@ -33,9 +33,10 @@ public class PlanetTests
     }
 
     [Fact]
-    public void EveryFifthLevelGetsTheStationAndTheLastPlanetWrapsToTheFirst()
+    public void EveryFifthLevelHasNoPointsAndGetsTheStationAndTheLastPlanetWrapsToTheFirst()
     {
         Scene.Start(level: 4);
+        Assert.Empty(Points);
         Scene.FinishPlanet();
         Assert.NotNull(PlanetManager.buildingScr.transform.Find("spaceStation(Clone)"));
         Assert.Equal(5, DataManager.planetLevel);
@@ -100,13 +101,6 @@ public class PlanetTests
         Assert.Equal(4, Line.positionCount);
         Input.Release();
         Player.Step();
-    }
-
-    [Fact]
-    public void NoStandardPointsOnEveryFifthLevel()
-    {
-        Scene.Start(level: 4);
-        Assert.Empty(Points);
     }
 
     [Fact]

@@ -8,7 +8,7 @@ using System.Reflection;
 namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum TextureFormat { Alpha8, ARGB32, RGBA32 }
+    public enum TextureFormat { Alpha8, ARGB32 }
     public class HideInInspector : Attribute { }
 
     public class Object
@@ -26,7 +26,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object o) => ReferenceEquals(this, o);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
 
         internal virtual Object Copy() => (Object)MemberwiseClone();
 
@@ -200,7 +199,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => lp; set => lp = value; }
         public Quaternion localRotation { get => lr; set => lr = value.Norm; }
         public Vector3 localScale { get => ls; set => ls = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
         public Vector3 position
         {
             get => p is null ? lp : p.TransformPoint(lp);
@@ -211,7 +209,6 @@ namespace UnityEngine
             get => p is null ? lr : p.rotation * lr;
             set => lr = p is null ? value.Norm : Quaternion.Inverse(p.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => p is null ? ls : Vector3.Scale(p.lossyScale, ls);
 
         public Vector3 TransformPoint(Vector3 v)

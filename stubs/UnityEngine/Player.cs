@@ -238,7 +238,7 @@ namespace UnityEngine
     public static class Time
     {
         internal static double now;
-        public const float step = 1f / 30;
+        const float step = 1f / 30;
         public static float timeScale = 1;
         public static float time => (float)now;
         public static float deltaTime => step * timeScale;
@@ -253,10 +253,9 @@ namespace UnityEngine
         public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }
