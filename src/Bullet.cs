@@ -13,7 +13,8 @@ public class Bullet : MonoBehaviour
             return;
         }
         transform.LookAt2D(Aim.transform);
-        transform.position += (Aim.transform.position - transform.position).normalized * Mathf.Min(speed * Time.deltaTime, Vector2.Distance(Aim.transform.position, transform.position));
+        Vector3 way = Aim.transform.position - transform.position;
+        transform.position += way.normalized * Mathf.Min(speed * Time.deltaTime, way.magnitude);
     }
 
     private void OnTriggerEnter2D(Collider2D collision)
