@@ -129,14 +129,14 @@ public class PlanetTests
         b.transform.localPosition = new Vector2(0, 1);
         a.AddAssValue(30);
         b.AddAssValue(50);
-        Player.Run(0.1f);
+        Assert.DoesNotContain("Exception", Scene.Log(() => Player.Run(0.1f)));
         Assert.True(a == null);
         Assert.Equal(80, b.GetAss());
         Assert.Equal(Scene.Planet.R, b.transform.localPosition.magnitude, 3);
         Assert.True(Vector2.Distance(b.transform.rotation * Vector3.up, (b.transform.position - vessel.position).normalized) < 0.01f);
 
         b.AddAssValue(40);
-        Player.Step();
+        Assert.DoesNotContain("Exception", Scene.Log(Player.Step));
         Ass grown = vessel.GetChild(0).GetComponent<Ass>();
         Assert.True(b == null);
         Assert.Equal(1, grown.level);

@@ -133,6 +133,7 @@ namespace UnityEngine
         {
             var go = new GameObject(e.GetProperty("name").GetString(), true);
             if (e.TryGetProperty("active", out var a) && !a.GetBoolean()) go.SetActive(false);
+            if (e.TryGetProperty("layer", out var l)) go.layer = l.GetInt32();
             if (e.TryGetProperty("position", out var p)) go.transform.localPosition = (Vector3)Value(p, typeof(Vector3));
             if (e.TryGetProperty("rotation", out var r)) go.transform.localRotation = Quaternion.Euler(0, 0, r.GetSingle());
             if (e.TryGetProperty("scale", out var s)) go.transform.localScale = (Vector3)Value(s, typeof(Vector3));

@@ -51,6 +51,7 @@ namespace UnityEngine
         internal bool template;
         bool active = true;
         public Transform transform { get; }
+        public int layer { get; set; }
 
         public GameObject(string name) : this(name, false) { }
         internal GameObject(string name, bool template)

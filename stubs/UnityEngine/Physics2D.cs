@@ -1,5 +1,9 @@
 // Stand-in for Unity's engine (UnityEngine): 2D colliders and the Rigidbody2D marker. Circles meet
-// exactly; boxes and polygons by their world bounding boxes.
+// exactly; boxes and polygons by their world bounding boxes. The layer collision matrix is read from
+// the project's settings, as Unity reads them.
+using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 
 namespace UnityEngine
@@ -63,5 +67,29 @@ namespace UnityEngine
         public Vector2[] points = new Vector2[0];
         public override Bounds bounds => Box(points);
         internal override Object Copy() { var c = (PolygonCollider2D)base.Copy(); c.points = (Vector2[])points.Clone(); return c; }
+    }
+
+    // The project's Physics 2D layer collision matrix: ProjectSettings/Physics2DSettings.txt beside
+    // Resources, one pair of layers that ignore each other a line ("8 0"); '#' starts a comment.
+    internal static class Physics2DSettings
+    {
+        static HashSet<(int, int)> ignored;
+
+        internal static bool Ignores(int a, int b)
+        {
+            if (ignored == null)
+            {
+                string file = Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "Physics2DSettings.txt");
+                ignored = new HashSet<(int, int)>();
+                if (File.Exists(file))
+                    foreach (string line in File.ReadAllLines(file).Select(l => l.Split('#')[0].Trim()).Where(l => l != ""))
+                    {
+                        int[] p = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
+                        ignored.Add((p[0], p[1]));
+                        ignored.Add((p[1], p[0]));
+                    }
+            }
+            return ignored.Contains((a, b));
+        }
     }
 }

@@ -138,6 +138,7 @@ namespace UnityEngine
         {
             var go = new GameObject(src.name, true);
             if (!src.activeSelf) go.SetActive(false);
+            go.layer = src.layer;
             go.transform.CopyPose(src.transform);
             foreach (var c in src.components.Skip(1).Where(c => !c.destroyed)) go.Attach((Component)c.Copy());
             foreach (var t in src.transform.children) go.transform.Adopt(Clone(t.gameObject).transform);
@@ -188,7 +189,8 @@ namespace UnityEngine
         }
 
         // Each frame every pair of enabled colliders is tested where at least one side has a Rigidbody2D
-        // on its object, they are not under the same Rigidbody2D, and at least one is a trigger.
+        // on its object, they are not under the same Rigidbody2D, at least one is a trigger, and the
+        // project's layer collision matrix lets their layers meet.
         static void Triggers()
         {
             var cols = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Collider2D>()).Where(c => c.enabled).ToList();
@@ -198,6 +200,7 @@ namespace UnityEngine
                 {
                     Collider2D a = cols[i], b = cols[j];
                     if (!a.isTrigger && !b.isTrigger) continue;
+                    if (Physics2DSettings.Ignores(a.gameObject.layer, b.gameObject.layer)) continue;
                     if (a.GetComponent<Rigidbody2D>() == null && b.GetComponent<Rigidbody2D>() == null) continue;
                     if (Body(a.transform) == Body(b.transform) || !a.Overlaps(b)) continue;
                     now.Add((a, b));
