@@ -144,7 +144,7 @@ public class AirCraftManager : MonoBehaviour {
     {
         UpdataCraftData();
         instantiation.SetVessel();
-        if (PlanetManager.buildingScr.isFinish && instantiation.littleCraft!=null)
+        if (instantiation.littleCraft!=null)
         {
             instantiation.StopCoroutine(instantiation.littleCraft);
             instantiation.littleCraft = null;

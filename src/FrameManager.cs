@@ -54,9 +54,9 @@ public class FrameManager : MonoBehaviour {
     /// 当自身删除时将自动创建一个新的管理器组合
     /// </summary>
     private void OnDestroy() {
-        // Unless the application is quitting, any destruction spawns a replacement named Frame and
-        // clears inst so that the replacement's Awake claims the slot.
-        if (!quit) {
+        // Unless the application is quitting, destroying the registered manager spawns a replacement
+        // named Frame and clears inst so that the replacement's Awake claims the slot.
+        if (!quit && inst == this) {
             var go = new GameObject("Frame");
             inst = null;
             var s = go.AddComponent<FrameManager>();

@@ -115,6 +115,7 @@ void Start()
         if(!IsVideoLoaded())
         {
             MsgBox.newMsgBox(UIManager.inst.transform, "Sorry, You just showed the AD.So the AD pool is empty", null, null);
+            return;
         }
         if (inst.reward != null)
         {

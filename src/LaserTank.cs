@@ -12,8 +12,8 @@ public class LaserTank : Tank
 
 	protected override void Fire(GameObject aim)
     {
-		bullet.gameObject.SetActive(true);
 		bullet.GetComponent<LaserLight>().continuTime = 2;
+		bullet.gameObject.SetActive(true);
 	}
 
 	protected override void Update()

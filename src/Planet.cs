@@ -102,7 +102,7 @@ public class Planet : MonoBehaviour
         {
             int X = centerX + R_x2 / 2 - i + rndX;
             if (X < 0) continue;
-            if (X > textureWidth) break;
+            if (X >= textureWidth) continue;
             int Rx = (int)(Mathf.Sin(Mathf.Acos((i / (float)R_x2 - 0.5f) * 2)) * R_x2 / 2 + centerY);
             for (int j = -Rx + 2 * centerY; j <= Rx; j++)
             {
@@ -163,7 +163,7 @@ public class Planet : MonoBehaviour
     {
         Center = new List<Vector2>();
 
-        ColliderObj co2d = go.transform.Find("ColliderObj").GetComponent<ColliderObj>();
+        ColliderObj co2d = go.transform.Find("ColliderObj")?.GetComponent<ColliderObj>();
         if (co2d == null) return false;
         co2d.UpdateInfo();
 
@@ -274,7 +274,7 @@ public class Planet : MonoBehaviour
                 }
             }
 
-            for (int i = 0; i < checkPoint.Length / 10; i++)
+            for (int i = 0; i < (checkPoint.Length + 9) / 10; i++)
             {
                 for (int j = 0; j < Mathf.Min(10, checkPoint.Length - i * 10); j++)
                 {

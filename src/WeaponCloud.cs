@@ -115,7 +115,7 @@ public class WeaponCloud : MonoBehaviour
         // -0.2) from the object, p is (306, 236).
         pos = rotate(pos - (Vector2) transform.position);
         Vector2 p = pos * spr.pixelsPerUnit + spr.pivot;
-        if (p.x > texture.width || p.x < 0 || p.y > texture.height || p.y < 0)
+        if (p.x >= texture.width || p.x < 0 || p.y >= texture.height || p.y < 0)
         {
             return;
         }
@@ -126,7 +126,8 @@ public class WeaponCloud : MonoBehaviour
             color = new Color(0, 0, 0, 1);
         }
             
-        // Writes the texture directly and calls Apply; textureColors is not changed here.
+        // Writes the texture directly and calls Apply, and textureColors too, so the next upload keeps it.
+        textureColors[textureWidth * (int) p.y + (int) p.x] = color;
         texture.SetPixel((int) p.x, (int) p.y, color);
         texture.Apply();
     }
@@ -348,7 +349,7 @@ public class WeaponCloud : MonoBehaviour
         // the projectile's recent path by UpdateInfo.
         Center = new List<Vector2>();
 
-        ColliderObj cObj = go.transform.Find("ColliderObj").GetComponent<ColliderObj>();
+        ColliderObj cObj = go.transform.Find("ColliderObj")?.GetComponent<ColliderObj>();
         if (cObj == null)
         {
             return false;

@@ -62,6 +62,12 @@ public class DefenceTests
         GameObject cloud = Weapon(6, "WeaponCloud");
         Texture2D mask = cloud.GetComponent<SpriteRenderer>().material.GetTexture("_Mask");
         Transform planet = Scene.Planet.transform;
+        GameObject plain = new GameObject("plain");
+        plain.AddComponent<CircleCollider2D>().isTrigger = true;
+        plain.AddComponent<Rigidbody2D>();
+        plain.transform.position = cloud.transform.position;
+        Assert.DoesNotContain("Exception", Scene.Log(Player.Step));
+        Object.Destroy(plain);
         for (int sent = 1; sent <= 40; sent++)
         {
             AirCraft craft = Scene.Craft(planet.TransformPoint(new Vector3(3.5f, 0))).GetComponent<AirCraft>();

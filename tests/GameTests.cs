@@ -136,6 +136,10 @@ public class GameTests
         Player.Run(0.2f);
         Assert.True(ran);
 
+        GameObject duplicate = new GameObject("Frame");
+        duplicate.AddComponent<FrameManager>();
+        Player.Step();
+        Assert.True(duplicate == null);
         Object.Destroy(frame);
         Player.Run(0.1f);
         GameObject again = GameObject.Find("Frame");

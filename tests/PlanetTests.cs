@@ -11,6 +11,9 @@ public class PlanetTests
     {
         Scene.Start();
         Planet first = Scene.Planet;
+        first.FillCircle(28, first.transform.TransformPoint(1.2f, 0, 0));
+        Player.Step();
+        Assert.True(first.GetTexture().GetPixel(245, 128).a > 0);
         first.FillCircle(220, first.transform.position);
         string log = Scene.Log(() => Player.Run(10));
         Assert.Contains("finish!", log);
