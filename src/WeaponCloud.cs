@@ -126,7 +126,8 @@ public class WeaponCloud : MonoBehaviour
             color = new Color(0, 0, 0, 1);
         }
             
-        // Writes the texture directly and calls Apply, and textureColors too, so the next upload keeps it.
+        // Writes the texture directly and calls Apply, and textureColors too, so the next upload
+        // keeps it.
         textureColors[textureWidth * (int) p.y + (int) p.x] = color;
         texture.SetPixel((int) p.x, (int) p.y, color);
         texture.Apply();
