@@ -10,7 +10,7 @@ using DG.Tweening;
 
 public class AirCraftManager : MonoBehaviour {
 
-    public static AirCraftManager instantiation;
+    public static AirCraftManager inst;
     private static int maxLittleAirCraftNumber = 6;
     private static float cd = 0.35f;
     private static float littleAircraftInitialSpeed = 1;
@@ -84,7 +84,7 @@ public class AirCraftManager : MonoBehaviour {
 
     private void Awake()
     {
-        instantiation = this;
+        inst = this;
         string path = Resources.Load<TextAsset>("JsonConfigurationTable/AirCraftInfo").text;
         CraftDatas = JsonMapper.ToObject<CraftDataStruct>(path);
         BuildFx = Resources.Load("FX/buildFx") as GameObject;
@@ -143,14 +143,14 @@ public class AirCraftManager : MonoBehaviour {
     public static void StartNewOne()
     {
         UpdataCraftData();
-        instantiation.SetVessel();
-        if (instantiation.littleCraft!=null)
+        inst.SetVessel();
+        if (inst.littleCraft!=null)
         {
-            instantiation.StopCoroutine(instantiation.littleCraft);
-            instantiation.littleCraft = null;
+            inst.StopCoroutine(inst.littleCraft);
+            inst.littleCraft = null;
         }
             
-        instantiation.littleCraft = instantiation.StartCoroutine(instantiation.LittleCraftFire());
+        inst.littleCraft = inst.StartCoroutine(inst.LittleCraftFire());
     }
 
     IEnumerator LittleCraftFire()
@@ -200,7 +200,7 @@ public class AirCraftManager : MonoBehaviour {
 
     public static void RemoveALittleCraft(GameObject craft)
     {
-        instantiation.littleAirCraft.Remove(craft);
+        inst.littleAirCraft.Remove(craft);
     }
 
     public void ShowCollimation()
@@ -260,9 +260,9 @@ public class AirCraftManager : MonoBehaviour {
     {
         if (!PlanetManager.buildingScr.isFinish)
         {
-            GameObject setObject = Instantiate(instantiation.CraftDatas.Data[1].craft);
-            setObject.transform.parent = instantiation.craftVessel.transform;
-            setObject.transform.position = UnityEngine.Random.insideUnitCircle.normalized * instantiation.windowsSize
+            GameObject setObject = Instantiate(inst.CraftDatas.Data[1].craft);
+            setObject.transform.parent = inst.craftVessel.transform;
+            setObject.transform.position = UnityEngine.Random.insideUnitCircle.normalized * inst.windowsSize
                 + (Vector2)(PlanetManager.buildingScr.transform.position);
 
             AirCraft aircraft = setObject.GetComponent<AirCraft>();
@@ -277,9 +277,9 @@ public class AirCraftManager : MonoBehaviour {
         if (!PlanetManager.buildingScr.isFinish)
             for (int i = 0; i < DataManager.skill[1]; i++)
             {
-                GameObject setObject = Instantiate(instantiation.CraftDatas.Data[1].craft);
-                setObject.transform.parent = instantiation.craftVessel.transform;
-                setObject.transform.position = UnityEngine.Random.insideUnitCircle.normalized * instantiation.windowsSize
+                GameObject setObject = Instantiate(inst.CraftDatas.Data[1].craft);
+                setObject.transform.parent = inst.craftVessel.transform;
+                setObject.transform.position = UnityEngine.Random.insideUnitCircle.normalized * inst.windowsSize
                     + (Vector2)(PlanetManager.buildingScr.transform.position);
 
                 AirCraft aircraft = setObject.GetComponent<AirCraft>();
@@ -294,9 +294,9 @@ public class AirCraftManager : MonoBehaviour {
         if (!PlanetManager.buildingScr.isFinish)
             for (int i = 0; i < DataManager.skill[2]; i++)
             {
-                GameObject setObject = Instantiate(instantiation.CraftDatas.Data[2].craft);
-                setObject.transform.parent = instantiation.craftVessel.transform;
-                setObject.transform.position = UnityEngine.Random.insideUnitCircle.normalized * instantiation.windowsSize
+                GameObject setObject = Instantiate(inst.CraftDatas.Data[2].craft);
+                setObject.transform.parent = inst.craftVessel.transform;
+                setObject.transform.position = UnityEngine.Random.insideUnitCircle.normalized * inst.windowsSize
                     + (Vector2)(PlanetManager.buildingScr.transform.position);
 
                 AirCraft aircraft = setObject.GetComponent<AirCraft>();
@@ -309,9 +309,9 @@ public class AirCraftManager : MonoBehaviour {
     {
         if (!PlanetManager.buildingScr.isFinish)
         {
-            GameObject setObject = Instantiate(instantiation.CraftDatas.Data[3].craft);
-            setObject.transform.parent = instantiation.craftVessel.transform;
-            setObject.transform.position = UnityEngine.Random.insideUnitCircle.normalized * instantiation.windowsSize
+            GameObject setObject = Instantiate(inst.CraftDatas.Data[3].craft);
+            setObject.transform.parent = inst.craftVessel.transform;
+            setObject.transform.position = UnityEngine.Random.insideUnitCircle.normalized * inst.windowsSize
                 + (Vector2)(PlanetManager.buildingScr.transform.position);
             setObject.transform.LookAt2D(PlanetManager.buildingScr.transform);
 
@@ -321,13 +321,13 @@ public class AirCraftManager : MonoBehaviour {
 
             for (int i = 0; i < 7; i++)
             {
-                GameObject setObject1 = Instantiate(instantiation.CraftDatas.Data[3].craft);
+                GameObject setObject1 = Instantiate(inst.CraftDatas.Data[3].craft);
                 setObject1.transform.parent = setObject.transform;
                 if (i < 3) setObject1.transform.localPosition = new Vector2(-0.25f, 0.24f - 0.24f * i);
                 else
                     setObject1.transform.localPosition = new Vector2(-0.5f, 0.6f - 0.24f * (i - 2));
 
-                setObject1.transform.parent = instantiation.craftVessel.transform;
+                setObject1.transform.parent = inst.craftVessel.transform;
                 AirCraft3 aircraft1 = setObject1.GetComponent<AirCraft3>();
                 aircraft1.SetSpeed(littleAircraftInitialSpeed + SpeedRate + 1);
                 aircraft1.PixelSize = 25;
@@ -342,8 +342,8 @@ public class AirCraftManager : MonoBehaviour {
         if (!PlanetManager.buildingScr.isFinish)
             for (int i = 0; i < DataManager.skill[4]; i++)
             {
-                GameObject setObject = Instantiate(instantiation.CraftDatas.Data[4].craft);
-                setObject.transform.parent = instantiation.craftVessel.transform;
+                GameObject setObject = Instantiate(inst.CraftDatas.Data[4].craft);
+                setObject.transform.parent = inst.craftVessel.transform;
 
             }
     }
@@ -353,9 +353,9 @@ public class AirCraftManager : MonoBehaviour {
         if (!PlanetManager.buildingScr.isFinish)
             for (int i = 0; i < 10; i++)
             {
-                GameObject setObject = Instantiate(instantiation.CraftDatas.Data[5].craft);
-                setObject.transform.parent = instantiation.craftVessel.transform;
-                setObject.transform.position = (new Vector2(Mathf.Sin(i / 5f*Mathf.PI), Mathf.Cos(i / 5f*Mathf.PI)).normalized) * instantiation.windowsSize
+                GameObject setObject = Instantiate(inst.CraftDatas.Data[5].craft);
+                setObject.transform.parent = inst.craftVessel.transform;
+                setObject.transform.position = (new Vector2(Mathf.Sin(i / 5f*Mathf.PI), Mathf.Cos(i / 5f*Mathf.PI)).normalized) * inst.windowsSize
                         + (Vector2)(PlanetManager.buildingScr.transform.position);
                 AirCraft aircraft = setObject.GetComponent<AirCraft>();
                 aircraft.SetSpeed(littleAircraftInitialSpeed + SpeedRate);
@@ -367,9 +367,9 @@ public class AirCraftManager : MonoBehaviour {
         if (!PlanetManager.buildingScr.isFinish)
             for (int i = 0; i < DataManager.skill[6]; i++)
             {
-                GameObject setObject = Instantiate(instantiation.CraftDatas.Data[6].craft);
-                setObject.transform.parent = instantiation.craftVessel.transform;
-                setObject.transform.position = UnityEngine.Random.insideUnitCircle.normalized * instantiation.windowsSize
+                GameObject setObject = Instantiate(inst.CraftDatas.Data[6].craft);
+                setObject.transform.parent = inst.craftVessel.transform;
+                setObject.transform.position = UnityEngine.Random.insideUnitCircle.normalized * inst.windowsSize
                     + (Vector2)(PlanetManager.buildingScr.transform.position);
             }
     }
@@ -378,8 +378,8 @@ public class AirCraftManager : MonoBehaviour {
         if (!PlanetManager.buildingScr.isFinish)
             for (int i = 0; i < DataManager.skill[7]; i++)
             {
-                GameObject setObject = Instantiate(instantiation.CraftDatas.Data[7].craft);
-                setObject.transform.parent = instantiation.craftVessel.transform;
+                GameObject setObject = Instantiate(inst.CraftDatas.Data[7].craft);
+                setObject.transform.parent = inst.craftVessel.transform;
             }
     }
     public static void CreatSTRobot()
@@ -387,9 +387,9 @@ public class AirCraftManager : MonoBehaviour {
         if (!PlanetManager.buildingScr.isFinish)
             for (int i = 0; i < DataManager.skill[8]; i++)
             {
-                GameObject setObject = Instantiate(instantiation.CraftDatas.Data[8].craft);
-                setObject.transform.parent = instantiation.craftVessel.transform;
-                setObject.transform.position = UnityEngine.Random.insideUnitCircle.normalized * instantiation.windowsSize
+                GameObject setObject = Instantiate(inst.CraftDatas.Data[8].craft);
+                setObject.transform.parent = inst.craftVessel.transform;
+                setObject.transform.position = UnityEngine.Random.insideUnitCircle.normalized * inst.windowsSize
                     + (Vector2)(PlanetManager.buildingScr.transform.position);
             }
     }
@@ -400,15 +400,15 @@ public class AirCraftManager : MonoBehaviour {
             for (int i = 0; i < 10; i++)
             {
                 GameObject[] objs = { 
-                    instantiation.CraftDatas.Data[9].craft,
-                    instantiation.CraftDatas.Data[11].craft,
-                    instantiation.CraftDatas.Data[12].craft
+                    inst.CraftDatas.Data[9].craft,
+                    inst.CraftDatas.Data[11].craft,
+                    inst.CraftDatas.Data[12].craft
                 };
                 GameObject setObject = Instantiate(objs[UnityEngine.Random.Range(0,3)]);
-                setObject.transform.parent = instantiation.craftVessel.transform;
+                setObject.transform.parent = inst.craftVessel.transform;
                 setObject.transform.position = 
                     (new Vector2(Mathf.Sin(i / 5f * Mathf.PI), Mathf.Cos(i / 5f * Mathf.PI)).normalized)
-                    * (instantiation.windowsSize + UnityEngine.Random.Range(0.1f,2f)) + (Vector2)(PlanetManager.buildingScr.transform.position);
+                    * (inst.windowsSize + UnityEngine.Random.Range(0.1f,2f)) + (Vector2)(PlanetManager.buildingScr.transform.position);
                 AirCraft aircraft = setObject.GetComponent<AirCraft>();
                 aircraft.SetSpeed(4);
                 aircraft.PixelSize = 72;
@@ -426,11 +426,11 @@ public class AirCraftManager : MonoBehaviour {
                 int id = i;
                 Delay.DelayRun(i / 2f, () =>
                 {
-                    GameObject setObject = Instantiate(instantiation.CraftDatas.Data[10].craft);
-                    setObject.transform.parent = instantiation.craftVessel.transform;
+                    GameObject setObject = Instantiate(inst.CraftDatas.Data[10].craft);
+                    setObject.transform.parent = inst.craftVessel.transform;
                     setObject.transform.position =
                         (new Vector2(Mathf.Sin(id / 5f * Mathf.PI + firstrota), Mathf.Cos(id / 5f * Mathf.PI + firstrota)).normalized)
-                        * instantiation.windowsSize + (Vector2)(PlanetManager.buildingScr.transform.position);
+                        * inst.windowsSize + (Vector2)(PlanetManager.buildingScr.transform.position);
                     AirCraft aircraft = setObject.GetComponent<AirCraft>();
                     aircraft.SetSpeed(5);
                     aircraft.PixelSize = 108;
@@ -441,7 +441,7 @@ public class AirCraftManager : MonoBehaviour {
 
     public static void DoubleSpeed(float rate,float time)
     {
-        instantiation.StartCoroutine(instantiation.CorDoubleSpeed(rate, time));
+        inst.StartCoroutine(inst.CorDoubleSpeed(rate, time));
     }
     IEnumerator CorDoubleSpeed(float rate,float time)
     {
@@ -451,7 +451,7 @@ public class AirCraftManager : MonoBehaviour {
     }
     public static void DoubleCoin(int rate,float time)
     {
-        instantiation.StartCoroutine(instantiation.CorDoubleCoin(rate,time));
+        inst.StartCoroutine(inst.CorDoubleCoin(rate,time));
     }
     IEnumerator CorDoubleCoin(int rate, float time)
     {
@@ -461,7 +461,7 @@ public class AirCraftManager : MonoBehaviour {
     }
     public static void DoubleWeight(int rate,float time)
     {
-        instantiation.StartCoroutine(instantiation.CorDoubleWeight(rate,time));
+        inst.StartCoroutine(inst.CorDoubleWeight(rate,time));
     }
     IEnumerator CorDoubleWeight(int rate, float time)
     {
@@ -471,7 +471,7 @@ public class AirCraftManager : MonoBehaviour {
     }
     public static void AwaveCrafts(int numberPerTime, float waveTime)
     {
-        instantiation.StartCoroutine(instantiation.CorAwaveCraft(numberPerTime, waveTime));
+        inst.StartCoroutine(inst.CorAwaveCraft(numberPerTime, waveTime));
     }
     IEnumerator CorAwaveCraft(int numberPerTime, float waveTime)
     {

@@ -54,7 +54,7 @@ public class CraftTests
     public void ATapShowsTheAimAndSendsACraftFromThatSide()
     {
         Scene.Start();
-        SpriteRenderer aim = AirCraftManager.instantiation.transform.Find("aim(Clone)").GetComponent<SpriteRenderer>();
+        SpriteRenderer aim = AirCraftManager.inst.transform.Find("aim(Clone)").GetComponent<SpriteRenderer>();
         Vector2 tap = Scene.At(-3, 0);
         Input.Press(Scene.ToScreen(tap));
         Player.Step();
@@ -123,7 +123,7 @@ public class CraftTests
     public void UpgradesAreSavedAndChangeTheCrafts()
     {
         Scene.Start();
-        AirCraftManager manager = AirCraftManager.instantiation;
+        AirCraftManager manager = AirCraftManager.inst;
         for (int i = 0; i < 5; i++) manager.AddMaxLiitleCraftNum();
         manager.SetlittleAircraftInitialSpeed();
         for (int i = 0; i < 34; i++) manager.AddlittleCraftSize();
