@@ -10,10 +10,8 @@ public static class CameraExtend {
     /// </summary>
     /// <param name="ScreenPosint">屏幕坐标</param>
     public static Vector2 ScreenPointToUnit2D(this Camera camera,Vector2 ScreenPosint) {
-        float x = (ScreenPosint.y / Screen.height - 0.5f) * camera.orthographicSize * 2;
-        float y = (ScreenPosint.x / Screen.width - 0.5f) * camera.orthographicSize * 2 * Screen.width / Screen.height;
-        // x holds the vertical part and y the horizontal part, so they are swapped back here.
-        Vector2 vector2 = new Vector2(y, x);
-        return vector2;
+        float y = (ScreenPosint.y / Screen.height - 0.5f) * camera.orthographicSize * 2;
+        float x = (ScreenPosint.x / Screen.width - 0.5f) * camera.orthographicSize * 2 * Screen.width / Screen.height;
+        return new Vector2(x, y);
     }
 }
