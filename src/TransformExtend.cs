@@ -13,25 +13,25 @@ public static class TransformExtend {
 
         // The tiny addend avoids dividing by zero when both points coincide, which yields 270
         // degrees.
-        float l = Vector2.Distance(tr.position, forward) + 0.000001f;
+        float distance = Vector2.Distance(tr.position, forward) + 0.000001f;
 
         float x = tr.position.x - forward.x;
         float y = tr.position.y - forward.y;
-        float meth = x / l;
+        float cos = x / distance;
         
-        float jiao = Mathf.Acos(meth);
+        float angle = Mathf.Acos(cos);
        
         // Acos spans only 0 to π, so the sign of y picks the half turn: a target at (1,0) from the
         // origin gives π+π, which is 0 degrees, and one at (0,1) gives π-π/2, which is 90 degrees.
         if(y >= 0) {
-            jiao += Mathf.PI;
+            angle += Mathf.PI;
         } else {
-            jiao = Mathf.PI - jiao;
+            angle = Mathf.PI - angle;
         }
 
-        float jiaozhi = (jiao / Mathf.PI) * 180;
+        float degrees = (angle / Mathf.PI) * 180;
 
-        tr.rotation = Quaternion.Euler(0, 0, jiaozhi);
+        tr.rotation = Quaternion.Euler(0, 0, degrees);
     }
     /// <summary>
     /// 物体朝向方向 2D
@@ -50,23 +50,22 @@ public static class TransformExtend {
     /// <param name="forward"></param>
     public static Quaternion GetLookAt2D(this Transform tr, Vector2 forward) {
 
-        float q = Vector2.Distance(tr.position, forward) + 0.000001f;
+        float distance = Vector2.Distance(tr.position, forward) + 0.000001f;
 
         float x = tr.position.x - forward.x;
         float y = tr.position.y - forward.y;
-        float meth = x / q;
+        float cos = x / distance;
 
-        float jiao = Mathf.Acos(meth);
+        float angle = Mathf.Acos(cos);
 
         if (y >= 0) {
-            jiao += Mathf.PI;
+            angle += Mathf.PI;
         } else {
-            jiao = Mathf.PI - jiao;
+            angle = Mathf.PI - angle;
         }
 
-        float jiaozhi = (jiao / Mathf.PI) * 180;
-        var s = Quaternion.Euler(0, 0, jiaozhi);
-        return s;
+        float degrees = (angle / Mathf.PI) * 180;
+        return Quaternion.Euler(0, 0, degrees);
     }
     /// <summary>
     /// 朝向transform 2D
