@@ -231,8 +231,7 @@ public class Planet : MonoBehaviour
     {
         float angle = transform.rotation.ToEuler().z;
         angle = -angle;
-        Vector2 tempPoint = new Vector2(Mathf.Cos(angle) * point.x - Mathf.Sin(angle) * point.y, Mathf.Sin(angle) * point.x + Mathf.Cos(angle) * point.y);
-        return tempPoint;
+        return new Vector2(Mathf.Cos(angle) * point.x - Mathf.Sin(angle) * point.y, Mathf.Sin(angle) * point.x + Mathf.Cos(angle) * point.y);
     }
     #endregion
 

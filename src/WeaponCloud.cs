@@ -363,11 +363,11 @@ public class WeaponCloud : MonoBehaviour
         if (checkType == 1)
         {
             List<Vector2> points = cObj.GetPostions(spr.pixelsPerUnit);
-            for (int i2 = 0; i2 < points.Count; i2++)
+            for (int i = 0; i < points.Count; i++)
             {
-                if (!IsPxAlpha0(texture, points[i2]))
+                if (!IsPxAlpha0(texture, points[i]))
                 {
-                    Center.Add(points[i2]);
+                    Center.Add(points[i]);
                     return true;
                 }
             }
@@ -379,18 +379,18 @@ public class WeaponCloud : MonoBehaviour
         // transparent, and the flag stays set once a point is found.
         if (checkType == 2)
         {
-            bool hasAlpha0 = false;
+            bool hasOpaque = false;
             List<Vector2> points = cObj.GetCenterPostions(spr.pixelsPerUnit);
-            for (int i2 = 0; i2 < points.Count; i2++)
+            for (int i = 0; i < points.Count; i++)
             {
-                if (hasAlpha0 || !IsPxAlpha0(texture, points[i2]))
+                if (hasOpaque || !IsPxAlpha0(texture, points[i]))
                 {
-                    hasAlpha0 = true;
+                    hasOpaque = true;
                 }
-                Center.Add(points[i2]);
+                Center.Add(points[i]);
             }
 
-            if (hasAlpha0)
+            if (hasOpaque)
             {
                 return true;
             }
@@ -401,18 +401,18 @@ public class WeaponCloud : MonoBehaviour
         // Type 3 tests only the collider object's own position.
         if (checkType == 3)
         {
-            bool hasAlpha0 = false;
+            bool hasOpaque = false;
             List<Vector2> points = new List<Vector2>(){cObj.transform.position};
-            for (int i2 = 0; i2 < points.Count; i2++)
+            for (int i = 0; i < points.Count; i++)
             {
-                if (hasAlpha0 || !IsPxAlpha0(texture, points[i2]))
+                if (hasOpaque || !IsPxAlpha0(texture, points[i]))
                 {
-                    hasAlpha0 = true;
+                    hasOpaque = true;
                 }
-                Center.Add(points[i2]);
+                Center.Add(points[i]);
             }
 
-            if (hasAlpha0)
+            if (hasOpaque)
             {
                 return true;
             }
@@ -457,10 +457,9 @@ public class WeaponCloud : MonoBehaviour
     /// </summary>
     private Vector2 rotate(Vector2 point)
     {
-        float angle = (float) transform.rotation.ToEuler().z;
+        float angle = transform.rotation.ToEuler().z;
         angle = -angle;
-        Vector2 changeP = new Vector2((float) Mathf.Cos(angle) * point.x - Mathf.Sin(angle) * point.y,
-            (float) Mathf.Sin(angle) * point.x + Mathf.Cos(angle) * point.y);
-        return changeP;
+        return new Vector2(Mathf.Cos(angle) * point.x - Mathf.Sin(angle) * point.y,
+            Mathf.Sin(angle) * point.x + Mathf.Cos(angle) * point.y);
     }
 }
