@@ -96,14 +96,13 @@ public class Planet : MonoBehaviour
         int centerX = (int)cPos.x;
         int centerY = (int)cPos.y;
 
-        int R_x2 = Rx2;
-        int rndX = R_x2 / 2 == 0 ? 0 : UnityEngine.Random.Range(0, 3);
-        for (int i = 0; i <= R_x2; i++)
+        int rndX = Rx2 / 2 == 0 ? 0 : UnityEngine.Random.Range(0, 3);
+        for (int i = 0; i <= Rx2; i++)
         {
-            int X = centerX + R_x2 / 2 - i + rndX;
+            int X = centerX + Rx2 / 2 - i + rndX;
             if (X < 0) continue;
             if (X >= textureWidth) continue;
-            int Rx = (int)(Mathf.Sin(Mathf.Acos((i / (float)R_x2 - 0.5f) * 2)) * R_x2 / 2 + centerY);
+            int Rx = (int)(Mathf.Sin(Mathf.Acos((i / (float)Rx2 - 0.5f) * 2)) * Rx2 / 2 + centerY);
             for (int j = -Rx + 2 * centerY; j <= Rx; j++)
             {
                 if (j < 0) continue;

@@ -256,17 +256,16 @@ public class WeaponCloud : MonoBehaviour
     //显示或隐藏大圆形圆域
     public void DoCircleChange(int Rx2, Vector2 Center, bool isClean = true)
     {
-        // Rx2 is the circle's diameter in pixels. Columns run from cx + Rx/2 + f down to cx - Rx/2
-        // + f.
+        // Rx2 is the circle's diameter in pixels. Columns run from cx + Rx2/2 + f down to
+        // cx - Rx2/2 + f.
         Center = rotate(Center - (Vector2)transform.position);
         Vector2 p = Center * spr.pixelsPerUnit + spr.pivot;
         int cx = (int) p.x;
         int cy = (int) p.y;
-        int Rx = Rx2;
         int f;
-        // For Rx of 0 or 1 there is no shift. Otherwise f is 0, 1 or 2, moving the circle right by
-        // that many pixels.
-        if (Rx / 2 == 0)
+        // For Rx2 of 0 or 1 there is no shift. Otherwise f is 0, 1 or 2, moving the circle right
+        // by that many pixels.
+        if (Rx2 / 2 == 0)
         {
             f = 0;
         }
@@ -275,9 +274,9 @@ public class WeaponCloud : MonoBehaviour
             f = Random.Range(0, 3);
         }
         
-        for (int x = 0; x <= Rx; x++)
+        for (int x = 0; x <= Rx2; x++)
         {
-            int xx = cx + Rx / 2 - x + f;
+            int xx = cx + Rx2 / 2 - x + f;
             if (xx < 0)
             {
                 continue;
@@ -286,9 +285,9 @@ public class WeaponCloud : MonoBehaviour
             {
                 continue;
             }
-            // Gives the column's top. Example: Rx 20 at x = 10 gives acos(0) = π/2, so yy = cy +
+            // Gives the column's top. Example: Rx2 20 at x = 10 gives acos(0) = π/2, so yy = cy +
             // 10; at x = 0 it gives acos(-1) = π, so yy = cy.
-            int yy = (int)(Mathf.Sin(Mathf.Acos(((float)x / (float)Rx - 0.5f) * 2)) * Rx / 2 + cy);
+            int yy = (int)(Mathf.Sin(Mathf.Acos((x / (float)Rx2 - 0.5f) * 2)) * Rx2 / 2 + cy);
             if (isClean == false)
             {
                 // The column runs from 2cy - yy up to yy, mirrored about cy. Rows below 0 are
