@@ -79,8 +79,8 @@ public class PlanetManager : MonoBehaviour
         _planet.transform.SetParent(scenceRoot.transform);
         Texture2D texture = Resources.Load(PlanetPicturePath + planetDatas.Data[id].name) as Texture2D;
         Sprite mSprite = Sprite.Create(texture, new Rect(Vector2.zero, new Vector2(texture.width, texture.height)), Vector2.one * 0.5f, 100);
-        Transform transform = _planet.transform.Find("Planet");
-        transform.gameObject.GetComponent<SpriteRenderer>().sprite = mSprite;
+        Transform planetImage = _planet.transform.Find("Planet");
+        planetImage.gameObject.GetComponent<SpriteRenderer>().sprite = mSprite;
         Planet P = _planet.AddComponent<Planet>();
 
         if (IsChangeBuildingPlanet)
@@ -93,11 +93,11 @@ public class PlanetManager : MonoBehaviour
         }
         P.SetMaxR(planetDatas.Data[id].maxR);
 
-        foreach (string ss in planetDatas.Data[id].special)
+        foreach (string weaponName in planetDatas.Data[id].special)
         {
-            var spaceStation = Instantiate(Resources.Load("prefab/Weapon/" + ss)) as GameObject;
-            spaceStation.transform.parent = _planet.transform;
-            spaceStation.transform.localPosition = Vector2.zero;
+            var weapon = Instantiate(Resources.Load("prefab/Weapon/" + weaponName)) as GameObject;
+            weapon.transform.parent = _planet.transform;
+            weapon.transform.localPosition = Vector2.zero;
         }
 
         return _planet;
@@ -106,21 +106,21 @@ public class PlanetManager : MonoBehaviour
 
     public static void LevelFinish()
     {
-        GameObject newPlant = inst.CreatPlanet(GameManager.inst.GetLevel(), false);
-        GameObject lastPlant = buildingScr.gameObject;
+        GameObject newPlanet = inst.CreatPlanet(GameManager.inst.GetLevel(), false);
+        GameObject lastPlanet = buildingScr.gameObject;
         Delay.DelayRun(5, () =>
         {
             //旧的星球掉落
             buildingScr.transform.DOMoveX(-10, 2.0f).SetEase(Ease.InOutBack).onComplete = () =>
             {
-                Destroy(lastPlant);
-                buildingScr = newPlant.GetComponent<Planet>();
+                Destroy(lastPlanet);
+                buildingScr = newPlanet.GetComponent<Planet>();
                 AirCraftManager.StartNewOne();
             };
             buildingScr.transform.DOScale(0.1f, 2.0f).SetEase(Ease.OutExpo);
 
             //新的星球
-            newPlant.transform.DOMoveX(0, 2).SetEase(Ease.OutQuint);
+            newPlanet.transform.DOMoveX(0, 2).SetEase(Ease.OutQuint);
         });
     }
     public int GetLevelCount()
