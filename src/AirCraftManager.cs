@@ -85,8 +85,8 @@ public class AirCraftManager : MonoBehaviour {
     private void Awake()
     {
         inst = this;
-        string path = Resources.Load<TextAsset>("JsonConfigurationTable/AirCraftInfo").text;
-        CraftDatas = JsonMapper.ToObject<CraftDataStruct>(path);
+        string json = Resources.Load<TextAsset>("JsonConfigurationTable/AirCraftInfo").text;
+        CraftDatas = JsonMapper.ToObject<CraftDataStruct>(json);
         BuildFx = Resources.Load("FX/buildFx") as GameObject;
         destroyFx = Resources.Load("FX/Effect/Prefab/BaoZha") as GameObject;
         flashFx = Resources.Load("FX/Effect/Prefab/WeiYi") as GameObject;
@@ -169,7 +169,7 @@ public class AirCraftManager : MonoBehaviour {
                 littleAirCraft.Add(setObject);
                 if (PlanetManager.buildingScr.finalAim != Vector2.zero)//若有目标.
                 {
-                    setObject.transform.position = ((Vector2)PlanetManager.buildingScr.finalAim - (Vector2)craftVessel.transform.position).normalized * windowsSize
+                    setObject.transform.position = (PlanetManager.buildingScr.finalAim - (Vector2)craftVessel.transform.position).normalized * windowsSize
                         + (Vector2)craftVessel.transform.position + (Vector2)UnityEngine.Random.onUnitSphere;
                 }
                 else
@@ -404,7 +404,7 @@ public class AirCraftManager : MonoBehaviour {
                     inst.CraftDatas.Data[11].craft,
                     inst.CraftDatas.Data[12].craft
                 };
-                GameObject setObject = Instantiate(objs[UnityEngine.Random.Range(0,3)]);
+                GameObject setObject = Instantiate(objs[UnityEngine.Random.Range(0,objs.Length)]);
                 setObject.transform.parent = inst.craftVessel.transform;
                 setObject.transform.position = 
                     (new Vector2(Mathf.Sin(i / 5f * Mathf.PI), Mathf.Cos(i / 5f * Mathf.PI)).normalized)
