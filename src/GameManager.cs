@@ -38,7 +38,7 @@ public class GameManager : MonoBehaviour
 
 void Start()
     {
-        InitialeTakingData();
+        InitialeTalkingData();
         scenceRoot = new GameObject("Scence");
 
         GameObject manager = new GameObject("planetManager");
@@ -199,7 +199,7 @@ void Start()
 
     #endregion
 
-    public void InitialeTakingData()
+    public void InitialeTalkingData()
     {
         TalkingDataGA.OnStart("YOUR_TALKINGDATA_APP_ID", "googlePlay");
         TDGAAccount.SetAccount(TalkingDataGA.GetDeviceId());
