@@ -38,12 +38,12 @@ public class LaserLight : Weapon
 
     private void Show()
     {
-        float nowF = mat.GetFloat("_Value");
-        float nowTest = 0;
-        mat.SetFloat("_Value", nowTest);
-        Tweener tween = DOTween.To(() => nowTest, (x) => nowTest = x, nowF, fireTime)
+        float target = mat.GetFloat("_Value");
+        float now = 0;
+        mat.SetFloat("_Value", now);
+        Tweener tween = DOTween.To(() => now, (x) => now = x, target, fireTime)
         .SetEase(Ease.OutQuint);
-        tween.onUpdate = () => { mat.SetFloat("_Value", nowTest); };
+        tween.onUpdate = () => { mat.SetFloat("_Value", now); };
         
         tween.OnComplete(() => {
             if (bc2d != null)

@@ -7,13 +7,13 @@ public class SpeedDown : WeaponCloud
 	protected override void OnTriggerStay2D(Collider2D collision)
 	{
 		List<Vector2> bombPos;
-		bool isRipe = false;
+		bool isCleanOne = false;
 		CheckBombCenter(out bombPos, collision.gameObject, 3);
 		foreach (var pos in bombPos)
         {
-			isRipe = HideCirclePx(texture, pos, 15, true);
+			isCleanOne = HideCirclePx(texture, pos, 15, true);
 		}
-        if (isRipe)
+        if (isCleanOne)
         {
 			collision.gameObject.GetComponent<AirCraft>().SpeedDown();
 		}
