@@ -71,7 +71,6 @@ public class ColliderObj : MonoBehaviour
           List<Vector2> needKnow = new List<Vector2>();
           Vector2 leftUp = -Vector2.right * bC2d.size.x / 2 + Vector2.up * bC2d.size.y / 2 - bC2d.offset + new Vector2(colliderSize.x, 0);
           Vector2 leftDown = -Vector2.right * bC2d.size.x / 2 - Vector2.up * bC2d.size.y / 2 - bC2d.offset + new Vector2(colliderSize.x, 0);
-          Vector2 rightDown = Vector2.right * bC2d.size.x / 2 - Vector2.up * bC2d.size.y / 2 - bC2d.offset + new Vector2(colliderSize.x, 0);
           Vector2 rightUp = Vector2.right * bC2d.size.x / 2 + Vector2.up * bC2d.size.y / 2 - bC2d.offset + new Vector2(colliderSize.x, 0);
 
           // Order is column by column from left to right, each from top to bottom. CheckBombCenter
@@ -98,7 +97,6 @@ public class ColliderObj : MonoBehaviour
           List<Vector2> needKnow = new List<Vector2>();
           Vector2 leftUp = -Vector2.right * bC2d.size.x / 2 + Vector2.up * bC2d.size.y / 2;
           Vector2 leftDown = -Vector2.right * bC2d.size.x / 2 - Vector2.up * bC2d.size.y / 2;
-          Vector2 rightDown = Vector2.right * bC2d.size.x / 2 - Vector2.up * bC2d.size.y / 2;
           Vector2 rightUp = Vector2.right * bC2d.size.x / 2 + Vector2.up * bC2d.size.y / 2;
 
           for (float i = leftUp.x; i <= rightUp.x; i += stepD)
