@@ -79,7 +79,9 @@ public class DefenceTests
                 return;
             }
             Vector2 stop = cloud.transform.InverseTransformPoint(craft.transform.position) * 100;
-            Assert.True(stop.magnitude > 155);
+            // DrawCenter clears a circle 320 px across; a craft put at the first opaque point that its
+            // ColliderObj covers still moves one frame's path before it is destroyed.
+            Assert.True(stop.magnitude > 320 / 2 - craft.speed * Time.deltaTime * 100);
             Assert.Equal(0, mask.GetPixel((int)stop.x + 256, (int)stop.y + 256).a);
         }
         Assert.Fail("no craft got through");
